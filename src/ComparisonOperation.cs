@@ -1,0 +1,10 @@
+// How an OptionIf compares the saved int.
+public enum ComparisonOperation
+{
+    LessThan,
+    GreaterThan,
+    EqualTo,
+    NotEqualTo,
+    True,
+    False
+}

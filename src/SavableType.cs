@@ -1,0 +1,7 @@
+// The kind of value a Savable keeps.
+public enum SavableType
+{
+    Int,
+    Float,
+    String
+}

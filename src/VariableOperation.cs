@@ -1,0 +1,6 @@
+// What a SetVariable does to its saved value.
+public enum VariableOperation
+{
+    Set,
+    Add
+}

@@ -76,6 +76,7 @@ public class StoryTests : SceneTest
         });
         Page page = StoryHost.Open("A");
         Assert.True(StoryHost.WaitForUnlock(false));
+        Assert.InRange(Time.time, 4, 4.6f);
 
         // b and c take their sides first, e finds its side free, a is left over and takes the
         // first free side, and d finds none.

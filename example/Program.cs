@@ -15,11 +15,16 @@ public static class Program
         StoryHost.Open("Hall");
 
         StoryHost.WaitForUnlock(false);
+        ShowOptions();
         foreach (string key in args)
         {
             Console.WriteLine("> holding " + key);
             StoryHost.Turn(key);
-            if (!StoryHost.WaitForUnlock(true))
+            if (StoryHost.WaitForUnlock(true))
+            {
+                ShowOptions();
+            }
+            else
             {
                 Console.WriteLine("> the options did not unlock");
             }
@@ -27,6 +32,12 @@ public static class Program
 
         Console.WriteLine("Current page: " + new Savable("currentPage", string.Empty).GetString());
         Console.WriteLine("hasKey: " + new Savable("hasKey", 0).GetInt());
+    }
+
+    private static void ShowOptions()
+    {
+        Cube cube = StoryHost.CurrentCube();
+        Console.WriteLine($"> {StoryHost.CurrentPage().name}: up \"{cube.upText.text}\", down \"{cube.downText.text}\", left \"{cube.leftText.text}\", right \"{cube.rightText.text}\"");
     }
 
     private static void RegisterStory()

@@ -43,6 +43,7 @@ public class StoryTests : SceneTest
         Assert.True(StoryHost.Turn("left"));
         Page chosen = StoryHost.CurrentPage();
         Assert.Equal("B", chosen.name);
+        Assert.True(chosen.gameObject.activeInHierarchy);
         Assert.True(Vector3.Angle(Camera.main.transform.forward, chosen.transform.forward) < 20);
         StoryHost.Frame();
         Assert.True(start == null);

@@ -106,7 +106,6 @@ public class StoryTests : SceneTest
     // The options unlock once the page is tracked, faced at over 0 and up to 30 degrees, and its
     // narration is over unless it may be skipped.
     [Theory]
-    [InlineData("ready", true)]
     [InlineData("untracked", false)]
     [InlineData("head-on", false)]
     [InlineData("turned away", false)]

@@ -11,6 +11,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         private static string file = "playerprefs.json";
+        private static readonly JsonSerializerOptions indented = new JsonSerializerOptions { WriteIndented = true };
         private static Dictionary<string, string> values;
 
         /// <summary>
@@ -87,7 +88,7 @@ namespace UnityEngine
 
         private static void Save()
         {
-            File.WriteAllText(file, JsonSerializer.Serialize(values, new JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(file, JsonSerializer.Serialize(values, indented));
         }
     }
 

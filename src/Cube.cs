@@ -144,9 +144,8 @@ public class Cube : MonoBehaviour {
     //UpdateAnimations runs in update and animates the open amount of the cube/flaps.
     private void UpdateAnimations() {
         if (lockedOpen) {
-            // Accumulates without an upper bound; only the per-frame step is clamped, so
-            // openAmount climbs past 1 while locked.
-            openAmount = openAmount + Mathf.Clamp01(Time.deltaTime / transitionDuration);
+            // Opens over the transition duration and stays fully open at 1 while locked.
+            openAmount = Mathf.Clamp01(openAmount + Time.deltaTime / transitionDuration);
         } else {
             // Maps 0 degrees to 1 and 90 to 0; the next line stretches this so the cube is closed
             // past 67.5 degrees and fully open below 22.5. Example: 45 degrees gives 0.5, then
@@ -195,9 +194,9 @@ public class Cube : MonoBehaviour {
 
             // This code fades in the readout text after the flaps have opened. Fades much faster than the linked arrow graphics.
             if (min > 40){
-                // Above 40 degrees the alpha grows from upText's color by 2 per second; below it,
+                // Above 40 degrees the alpha grows from the text's last alpha by 2 per second; below it,
                 // alpha is (min-20)/20, so 30 degrees gives 0.5 and 20 or less gives 0 or below.
-                flapFade = new Color(1, 1, 1, upText.color.a + Time.deltaTime * 2);
+                flapFade = new Color(1, 1, 1, upTextRend.material.color.a + Time.deltaTime * 2);
             } else {
                 flapFade = new Color(1, 1, 1, (min - 20) / 20);
             }

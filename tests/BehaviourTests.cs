@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J9 to J17 of shared/jobs.md: the smaller behaviours.
+// The smaller behaviours.
 public class BehaviourTests : SceneTest
 {
     [Fact]

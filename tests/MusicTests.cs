@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J7 of shared/jobs.md: page music through one AudioManager.
+// Page music through one AudioManager.
 public class MusicTests : SceneTest
 {
     private readonly AudioClip wind = StoryHost.Clip("Wind", 30);

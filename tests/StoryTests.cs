@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J1, J2 and J8 of shared/jobs.md, and the rules that unlock a page's options.
+// Reading the story, the order and placement of options, the cube's animation, and the rules that
+// unlock a page's options.
 public class StoryTests : SceneTest
 {
     [Fact]

@@ -2,8 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// J3 to J6 of shared/jobs.md: conditional options, options from saved values, story variables and
-// objects shown only if.
+// Conditional options, options from saved values, story variables and objects shown only if.
 public class VariableTests : SceneTest
 {
     [Fact]

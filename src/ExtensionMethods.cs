@@ -22,7 +22,7 @@ public static class ExtensionMethods
     public static void FaceToCamera(this Transform trans, Transform toMatch)
     {
         // -1 means no face found yet.
-        int index = -1, indexSecond = -1, secondNew = 0; //Finding normals of the closest and second closest side
+        int index = -1, indexSecond = -1, previousIndexSecond = 0; //Finding normals of the closest and second closest side
         // Distances start at 1000 so the first checkpoint closer than that wins.
         float distance = 1000, distance2 = 1000f; //Finding closest sides of cube to the camera
         // camFlat moves the camera to the cube's height so only horizontal direction counts. camUp
@@ -44,8 +44,8 @@ public static class ExtensionMethods
             if (distance2 > tempD)
             {
                 distance2 = tempD;
-                // secondNew keeps the upward face that led before this one, as a fallback.
-                secondNew = indexSecond;
+                // previousIndexSecond keeps the upward face that led before this one, as a fallback.
+                previousIndexSecond = indexSecond;
                 indexSecond = i; //Finding closest and second closest sides of cube to the camera
             }
         }
@@ -53,7 +53,7 @@ public static class ExtensionMethods
         // The combo is two digits: front face then up face, e.g. face 1 in front with face 2 up
         // gives 12. Pairs with no case, such as 44, retry with the fallback up face.
         if (!SetRotation(index * 10 + indexSecond, toMatch))
-            SetRotation(index * 10 + secondNew, toMatch);
+            SetRotation(index * 10 + previousIndexSecond, toMatch);
     }
     /// <summary>
     /// The first digit sets y (faces 0 to 3, in 90 degree steps) or x (4 gives 90, 5 gives 270).
